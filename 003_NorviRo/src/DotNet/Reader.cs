@@ -26,6 +26,8 @@ using NorviRo.DotNet.IL;
 using Assembly = System.Reflection.Assembly;
 using Type = System.Type;
 using Module = System.Reflection.Module;
+using Directory = System.IO.Directory;
+using File = System.IO.File;
 
 
 namespace NorviRo.DotNet
@@ -324,7 +326,7 @@ namespace NorviRo.DotNet
             m_CurrentAssemblyLocation = inputfile;
             try
             {
-                m_CurrentAssembly = Assembly.LoadFile(m_CurrentAssemblyLocation);
+                m_CurrentAssembly = Assembly.LoadFile(Path.GetFullPath(m_CurrentAssemblyLocation));
                 return true;
             }
             catch (BadImageFormatException)
@@ -563,6 +565,10 @@ namespace NorviRo.DotNet
                         var child = au.GetChildren().First();
                         if (child is Model.Assembly)
                         {
+                            // ParentNode is not serialized, so the links are laid again as
+                            // AddChild laid them.
+                            foreach (var node in child.GetAllChildren())
+                                foreach (var c in node.GetChildren()) c.ParentNode = node;
                             return child as Model.Assembly;
                         }
                     }
