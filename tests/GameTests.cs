@@ -14,8 +14,6 @@ namespace Tests
         static MainForm Open()
         {
             var form = new MainForm();
-            // The puzzle's flash timer outlives the window; a later test's message loop would tick it.
-            form.Disposed += (s, e) => Ui.Field<Timer>(Puzzle(form), "flashTimer").Dispose();
             form.Show();
             Application.DoEvents();
             return form;
@@ -65,6 +63,7 @@ namespace Tests
 
             form.Left = 70;
             form.Close();
+            Assert.False(Ui.Field<Timer>(Puzzle(form), "flashTimer").Enabled);
             Settings.Default.Reload();
             Assert.Equal(70, Settings.Default.MainFormLeft);
             Assert.Equal(500, Settings.Default.MainFormWidth);
@@ -135,6 +134,8 @@ namespace Tests
         public void RightClickEntersAMemoThatShowsAsToolTipAndDigitsClearIt()
         {
             Settings.Default.AllowIncorrectDigits = false;
+            using (var blank = new PuzzleControl())
+                Ui.Raise(blank, "OnMouseClick", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
             using (var form = Open())
             {
                 PuzzleControl control = Puzzle(form);
@@ -275,6 +276,7 @@ namespace Tests
             Assert.Equal(51, progress.Reports.Count);
             Assert.True(progress.Reports[49] > progress.Reports[1]);
             Assert.Equal(0f, progress.Reports[50]);
+            Assert.Single(Number_Puzzle.Puzzle.GeneratePuzzles(1, 10, 2, 10, new Progress()));
         }
 
         [Fact]

@@ -60,7 +60,7 @@ namespace Number_Puzzle
                 generatedPuzzles.Sort();
 
                 // Select a puzzle of the appropraite difficulty.
-                float d = (float)(difficulty - 1) / (float)(maxDifficulty - minDifficulty);
+                float d = (float)(difficulty - minDifficulty) / (float)(maxDifficulty - minDifficulty);
                 // This is the highest valid index, not a count; it is at least 0 because 25
                 // puzzles are always generated and only zero-difficulty ones are removed when a
                 // harder one exists.

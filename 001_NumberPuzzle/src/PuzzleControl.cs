@@ -271,6 +271,7 @@ namespace Number_Puzzle
                 }
             }
 
+            graphics.Dispose();
             return bitmap;
         }
 
@@ -383,8 +384,8 @@ namespace Number_Puzzle
         /// <param name="mousePosition"></param>
         private void AllowUserToEnterMemo(Point mousePosition)
         {
-            // No memos are accepted while every square of the given grid is empty.
-            if (!puzzleData.PuzzleGrid.AllSquaresAreEmpty())
+            // No memos are accepted before a puzzle is set or while every square of the given grid is empty.
+            if (puzzleData != null && !puzzleData.PuzzleGrid.AllSquaresAreEmpty())
             {
                 int index1;
                 int index2;
@@ -566,6 +567,10 @@ namespace Number_Puzzle
             if (disposing && components != null) 
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                flashTimer.Dispose();
             }
             base.Dispose( disposing );
         }

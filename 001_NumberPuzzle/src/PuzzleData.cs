@@ -34,6 +34,7 @@ namespace Number_Puzzle
             puzzleGrid			= new PuzzleGrid(puzzleData.puzzleGrid);
             solution			= new PuzzleGrid(puzzleData.solution);
             userSolution		= new PuzzleGrid(puzzleData.userSolution);
+            difficulty			= puzzleData.difficulty;
         }
 
         /// <summary>

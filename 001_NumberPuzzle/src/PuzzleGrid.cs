@@ -137,7 +137,11 @@ namespace Number_Puzzle
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Built from the contents, like Equals.
+            int hash = 0;
+            foreach (int digit in grid)
+                hash = hash * 31 + digit;
+            return hash;
         }
     }
 }
