@@ -4,7 +4,13 @@ using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
+using AnalysisUnit = NorviRo.Common.AnalysisUnit;
 using Dataset = NorviRo.Common.Dataset;
+using Id = NorviRo.Common.Id;
+using Node = NorviRo.Common.Node;
+using ReferenceResolver = NorviRo.Common.ReferenceResolver;
+using ReferenceResolverConfiguration = NorviRo.Common.ReferenceResolverConfiguration;
 using NorviRo.DotNet;
 using NorviRo.DotNet.IL;
 using Xunit;
@@ -95,10 +101,65 @@ namespace Tests
             string output;
             Assert.Equal(1, Main(out output, "-x", "y"));
             Assert.Contains("***ERROR: No settings specified", output);
+            Assert.Equal(1, Main(out output, "-input", Path.Combine(dir, "none.xml")));
+            Assert.Contains("not found", output);
             int code = -1;
             List<string> seen = Ui.Answer(() => code = Main(out output));
             Assert.Equal(0, code);
             Assert.StartsWith("Copyright", seen.Single());
+        }
+
+        [Fact]
+        public void AnAssemblyReadingAFieldThatNoLongerExistsIsStillImported()
+        {
+            Directory.CreateDirectory(dir);
+            Func<bool, FieldInfo> library = withField =>
+            {
+                var builder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("Library"), AssemblyBuilderAccess.Save, dir);
+                TypeBuilder type = builder.DefineDynamicModule("Library", "Library.dll").DefineType("Library.Store", TypeAttributes.Public);
+                FieldInfo field = withField ? type.DefineField("Count", typeof(int), FieldAttributes.Public | FieldAttributes.Static) : null;
+                type.CreateType();
+                builder.Save("Library.dll");
+                return field;
+            };
+            FieldInfo count = library(true);
+            var user = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("User"), AssemblyBuilderAccess.Save, dir);
+            TypeBuilder reader = user.DefineDynamicModule("User", "User.dll").DefineType("User.Reader", TypeAttributes.Public);
+            ILGenerator il = reader.DefineMethod("Read", MethodAttributes.Public | MethodAttributes.Static, typeof(int), System.Type.EmptyTypes).GetILGenerator();
+            il.Emit(OpCodes.Ldsfld, count);
+            il.Emit(OpCodes.Ret);
+            reader.CreateType();
+            user.Save("User.dll");
+            library(false);
+
+            Import("<XMLFormat Path=\"DIR/out.xml\" />", input: Path.Combine(dir, "User.dll"), external: "false");
+            Assert.NotNull(Dataset.deserialize(Path.Combine(dir, "out.xml")).CreateNavigator().SelectSingleNode("//Assembly[@Name='User']/Module/Type[@Name='Reader']"));
+        }
+
+        [Fact]
+        public void DatasetMergesSlavesIntoMastersAndPrunesOnlyWhenAsked()
+        {
+            Func<AnalysisUnit, string, Node> add = (parent, name) =>
+            {
+                var node = new NorviRo.DotNet.Model.Type { Id = new Id { Namespace = "N", Type = name } };
+                parent.AddChild(node);
+                return node;
+            };
+            var dataset = new Dataset();
+            dataset.Units.Add(new AnalysisUnit("test", "1") { IsHierarchyMaster = true });
+            dataset.Units.Add(new AnalysisUnit("test", "1"));
+            Node master = add(dataset.Units[0], "T"), slave = add(dataset.Units[1], "T");
+            dataset.MergeHierarchySlaves();
+            Assert.Same(slave, master.GetChildren().Single());
+            Assert.Empty(slave.GetChildren());
+
+            var unit = new AnalysisUnit("test", "1");
+            add(unit, "Unused");
+            dataset = new Dataset { Units = { unit } };
+            new ReferenceResolver(dataset, new ReferenceResolverConfiguration { RemoveUnreferencedNodes = false }).ResolveReferences();
+            Assert.Single(unit.GetChildren());
+            dataset.Prepare();
+            Assert.Empty(unit.GetChildren());
         }
 
         static int field;

@@ -29,9 +29,9 @@ namespace NorviRo.Common
             var ms = serializeToMemoryStream(o);
             byte[] data = new byte[ms.Length];
             // Decodes the whole buffer as UTF-8, which matches the XmlSerializer default encoding
-            // for streams.
+            // for streams, leaving out the byte-order mark the serializer writes first.
             ms.Read(data, 0, (int)ms.Length);
-            return Encoding.UTF8.GetString(data);
+            return Encoding.UTF8.GetString(data).TrimStart('\uFEFF');
         }
 
         public static void serializeToFile(object o, string filepath)
@@ -126,7 +126,8 @@ namespace NorviRo.Common
 
         /// <summary>
         /// Gathers every node of the non-master units by Id, keeping the first node for each Id,
-        /// then adds that node as a child of every node in those units with an equal Id.
+        /// then adds that node as a child of every node in the master units with an equal Id.
+        /// Nodes without an Id, such as the units themselves, are skipped.
         /// </summary>
         public void MergeHierarchySlaves()
         {
@@ -142,7 +143,7 @@ namespace NorviRo.Common
                 {
                     // Uses Id equality, so nodes that differ only in parameter lists can match
                     // when either side lacks them.
-                    if (!nodes.ContainsKey(child.Id))
+                    if (child.Id != null && !nodes.ContainsKey(child.Id))
                         nodes[child.Id] = child;
                 }
             }
@@ -154,9 +155,10 @@ namespace NorviRo.Common
             // add all the orphan nodes to their master
             //
 
-            foreach (var child in Units.Where(x => !x.IsHierarchyMaster).SelectMany(x => x.GetAllChildren()))
+            // Listed before any node moves, so the nodes added below are not walked again.
+            foreach (var child in Units.Where(x => x.IsHierarchyMaster).SelectMany(x => x.GetAllChildren()).ToList())
             {
-                if (nodes.ContainsKey(child.Id))
+                if (child.Id != null && nodes.ContainsKey(child.Id))
                 {
                     var similarNode = nodes[child.Id];
                     child.AddChild(similarNode);

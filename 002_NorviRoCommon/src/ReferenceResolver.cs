@@ -13,7 +13,7 @@ namespace NorviRo.Common
 
     /// <summary>
     /// Links every reference in the non-external units to the node with an equal Id, numbers nodes
-    /// with Nid and prunes leaves that nothing points to.
+    /// with Nid and, when the configuration asks for it, prunes leaves that nothing points to.
     /// </summary>
     public class ReferenceResolver
     {
@@ -130,6 +130,7 @@ namespace NorviRo.Common
                 }
 
                 //discard unreferenced nodes
+                if (m_Configuration.RemoveUnreferencedNodes)
                 foreach (var au in m_Dataset.Units)
                 {
                     foreach (var child in au.GetLeafChildren())

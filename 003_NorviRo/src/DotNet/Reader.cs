@@ -303,6 +303,8 @@ namespace NorviRo.DotNet
         /// </summary>
         bool OpenAssemblyByName(AssemblyName name)
         {
+            // Set before loading so that a failure is recorded under this name.
+            m_CurrentAssemblyLocation = name.ToString();
             try
             {
                 m_CurrentAssembly = Assembly.Load(name);
@@ -952,8 +954,8 @@ namespace NorviRo.DotNet
         }
 
         /// <summary>
-        /// Follows the same generic rules as resolveMethodReference but has no try block, so
-        /// resolution exceptions reach the caller.
+        /// Follows the same generic rules as resolveMethodReference; a field that cannot be
+        /// resolved, for instance one gone from a newer dependency, also returns false.
         /// </summary>
         bool resolveFieldReference(Node n, MethodBase mb, ILMetaDataToken il)
         {
@@ -975,13 +977,20 @@ namespace NorviRo.DotNet
           }
 
           FieldInfo resolved = null;
-          if (types == null || mbtypes == null)
+          try
           {
-            resolved = mb.Module.ResolveField(il.m_Token);
+            if (types == null || mbtypes == null)
+            {
+              resolved = mb.Module.ResolveField(il.m_Token);
+            }
+            else
+            {
+              resolved = mb.Module.ResolveField(il.m_Token, types, mbtypes);
+            }
           }
-          else
+          catch (Exception)
           {
-            resolved = mb.Module.ResolveField(il.m_Token, types, mbtypes);
+            return false;
           }
 
 

@@ -36,7 +36,7 @@ namespace NorviRo.SolidSXDotNetImporter2
 
             var dataset = lReader.run(this.Settings);
 
-            dataset.Units.Where(x => x.IsHierarchyMaster = true);
+            foreach (var unit in dataset.Units) unit.IsHierarchyMaster = true;
 
             dataset.Prepare();
 
@@ -79,16 +79,17 @@ namespace NorviRo.SolidSXDotNetImporter2
             for (Int32 i = 0; i < args.Length; i++)
             {
                 // Only "-input" is recognised, taking the next argument as the file; other
-                // arguments are skipped, and a later "-input" replaces earlier settings.
+                // arguments, and a last "-input" with no file, are skipped, and a later "-input"
+                // replaces earlier settings.
                 if (args[i][0] == '-')
                 {
-                    if (args[i] == "-input")
+                    if (args[i] == "-input" && i + 1 < args.Length)
                     {
                         String file = args[i + 1];
 
                         if (!File.Exists(file))
                             Console.WriteLine("*** ERROR: file {0} not found", file);
-
+                        else
                         using (FileStream stream = File.Open(file, FileMode.Open))
                         {
                             // Expects the file's root element to deserialize as Settings.
@@ -99,7 +100,8 @@ namespace NorviRo.SolidSXDotNetImporter2
                 }
             }
 
-            // Without a valid "-input", Settings stays null and run reports an error.
+            // Without a valid "-input", or when its file is missing, Settings stays null and run
+            // reports an error.
             return p.run();
         }
     }
