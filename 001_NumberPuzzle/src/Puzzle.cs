@@ -38,7 +38,7 @@ namespace Number_Puzzle
                     generatedPuzzles.Add(puzzleData);
                     // Progress runs over all puzzles times all attempts, so it climbs from 0
                     // towards 1 across the whole batch; it is reset to 0 once the batch is done.
-                    notify.NotifyProgress((float)(puzzleIndex * attemptsToGeneratePuzzle + i) / (float)(numberOfPuzzles * attemptsToGeneratePuzzle));
+                    notify.NotifyProgress((float)(puzzleIndex * attemptsToGeneratePuzzle + i) / (numberOfPuzzles * attemptsToGeneratePuzzle));
                 }
 
                 // If we managed to generate a puzzle with difficulty >0,
@@ -59,8 +59,8 @@ namespace Number_Puzzle
                 // Sort the puzzles by difficulty.
                 generatedPuzzles.Sort();
 
-                // Select a puzzle of the appropraite difficulty.
-                float d = (float)(difficulty - minDifficulty) / (float)(maxDifficulty - minDifficulty);
+                // Select a puzzle of the appropriate difficulty.
+                float d = (float)(difficulty - minDifficulty) / (maxDifficulty - minDifficulty);
                 // This is the highest valid index, not a count; it is at least 0 because 25
                 // puzzles are always generated and only zero-difficulty ones are removed when a
                 // harder one exists.
@@ -74,7 +74,7 @@ namespace Number_Puzzle
             notify.NotifyProgress(0f);
             if (numberOfPuzzles > 1)
             {
-                Trace.WriteLine(string.Format("Average difficulty: {0}", (float)totalDifficulty / (float)numberOfPuzzles));
+                Trace.WriteLine(string.Format("Average difficulty: {0}", (float)totalDifficulty / numberOfPuzzles));
             }
             return puzzles;
         }
@@ -237,8 +237,7 @@ namespace Number_Puzzle
             Debug.Assert(digit >= 0 && digit <= 9);
 
             bool[] usedDigits = GetUsedDigits(puzzleGrid, index1, index2);
-            bool valid = digit == 0 || !usedDigits[digit];
-            return valid;
+            return digit == 0 || !usedDigits[digit];
         }
 
         static bool GridIsValid(PuzzleGrid puzzleGrid, GridType gridType)

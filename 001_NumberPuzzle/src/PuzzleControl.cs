@@ -176,7 +176,7 @@ namespace Number_Puzzle
             // Blocks alternate like a checkerboard: block column plus block row even means light.
             // Square (4,1) lies in block (1,0), and 1+0=1, so it is dark. The corner and centre
             // blocks are light.
-            if (((index1) / 3 + index2 / 3) % 2 == 0)
+            if ((index1 / 3 + index2 / 3) % 2 == 0)
             {
                 backgroundBrush = lightBrush;
             }
@@ -253,16 +253,7 @@ namespace Number_Puzzle
                 graphics.FillRectangle(Brushes.White, new Rectangle(0, 0, this.Width, this.Height));
             }
 
-            Rectangle rect = new Rectangle(0, topMargin, width, width);
-
             // Draw puzzle.
-            int segmentWidth = width / 3;
-
-            // Write digits into the squares.
-            System.Drawing.StringFormat sf = new System.Drawing.StringFormat();
-            sf.Alignment = System.Drawing.StringAlignment.Center;
-            sf.LineAlignment = System.Drawing.StringAlignment.Center;
-
             for (int i = 0; i < PuzzleGrid.Side; i++)
             {
                 for (int j = 0; j < PuzzleGrid.Side; j++)
@@ -286,7 +277,7 @@ namespace Number_Puzzle
                 this.xMarginTotal = 10;
                 this.xMargin = this.xMarginTotal / 2;
                 this.width = this.Width - this.xMarginTotal;
-                this.smallWidth = width / 9;
+                this.smallWidth = width / PuzzleGrid.Side;
 
                 //-------------------------------------------------------------------------------
                 // Create array of squares.
@@ -300,7 +291,7 @@ namespace Number_Puzzle
                         for (int i = 0; i < PuzzleGrid.Side; i++)
                         {
                             // i moves right and j moves down, so [i, j] is column i, row j.
-                            this.digitSquareRectangles[i, j] = new Rectangle((i) * smallWidth + xMargin, (j) * smallWidth + topMargin, smallWidth, smallWidth);
+                            this.digitSquareRectangles[i, j] = new Rectangle(i * smallWidth + xMargin, j * smallWidth + topMargin, smallWidth, smallWidth);
                         }
                     }
                 }
@@ -451,17 +442,17 @@ namespace Number_Puzzle
             // If digit 1-9 was pressed and it passes verification, put it in the current square.
             if (keyChar >= '1' && keyChar <= '9')
             {
-                byte digitCapacity = (byte)(keyChar - '0');
+                byte digit = (byte)(keyChar - '0');
 
                 // A digit is accepted when it matches the solution; when AllowIncorrectDigits is
                 // set, any digit is accepted.
-                if (this.puzzleData.Solution.Grid[activeIndex1, activeIndex2] == digitCapacity || Properties.Settings.Default.AllowIncorrectDigits)
+                if (this.puzzleData.Solution.Grid[activeIndex1, activeIndex2] == digit || Properties.Settings.Default.AllowIncorrectDigits)
                 {
-                    this.puzzleData.UserSolution.Grid[this.activeIndex1, this.activeIndex2] = digitCapacity;
-                    // The parent must implement INotify, or the cast in the next statement throws.
+                    this.puzzleData.UserSolution.Grid[this.activeIndex1, this.activeIndex2] = digit;
                     userChangedDigit = true;
 
-                    // Let parent know that the user has changed a digit.
+                    // Let parent know that the user has changed a digit. The parent must implement
+                    // INotify, or the cast throws.
                     ((INotify)Parent).NotifyUserChangedDigit();
 
                     // Clear memo belonging to active square--only if option is true.
