@@ -203,18 +203,18 @@ namespace NorviRo.DotNet
                 {
                     foreach (AssemblyReference assemblyref in a.AssemblyReferences)
                     {
-                        string m_AssemblyName = assemblyref.ToAssemblyId;
-                        if (UserAssemblies.ContainsKey(m_AssemblyName) || ExternalAssemblies.ContainsKey(m_AssemblyName)) continue;
+                        string assemblyName = assemblyref.ToAssemblyId;
+                        if (UserAssemblies.ContainsKey(assemblyName) || ExternalAssemblies.ContainsKey(assemblyName)) continue;
 
-                        System.Console.Write("***STATUS: Loading external assembly {0}...", m_AssemblyName);
+                        System.Console.Write("***STATUS: Loading external assembly {0}...", assemblyName);
                         stopwatch.Reset();
                         stopwatch.Start();
                         // Loaded by full name through Assembly.Load, which can fall back on
                         // AssemblyResolveEvent and the discovered locations.
-                        Model.Assembly external = LoadAssembly(new AssemblyName(m_AssemblyName), false);
+                        Model.Assembly external = LoadAssembly(new AssemblyName(assemblyName), false);
                         if (external != null)
                         {
-                            ExternalAssemblies[m_AssemblyName] = external;
+                            ExternalAssemblies[assemblyName] = external;
                         }
                         System.Console.WriteLine("took {0} ms", stopwatch.ElapsedMilliseconds);
                     }
@@ -561,7 +561,7 @@ namespace NorviRo.DotNet
                 // Otherwise the assembly is analysed again and, if writing is on, stored again.
                 if (m_Settings.AssemblyCache.Read && File.Exists(overridefile))
                 {
-                    AnalysisUnit au = (AnalysisUnit)Serializer.deserialize<AnalysisUnit>(new System.IO.FileStream(overridefile, System.IO.FileMode.Open));
+                    AnalysisUnit au = Serializer.deserialize<AnalysisUnit>(new System.IO.FileStream(overridefile, System.IO.FileMode.Open));
                     if (au.GetChildren().Count() == 1)
                     {
                         var child = au.GetChildren().First();
@@ -897,8 +897,7 @@ namespace NorviRo.DotNet
         string getNameForProperty(MemberInfo mb)
         {
             //if it is set_x or get_x - strip first four chars
-            string name = mb.Name.Remove(0, 4);
-            return name;
+            return mb.Name.Remove(0, 4);
         }
 
         /// <summary>

@@ -81,18 +81,16 @@ namespace NorviRo.DotNet
         /// </summary>
         void openDatabase(String filename)
         {
-            String path = filename;
-
             try
             {
-                System.IO.File.Delete(path);
+                System.IO.File.Delete(filename);
             }
             catch (Exception e)
             {
                 throw new Exception("Could not clear database (is it in use by another application?)", e);
             }
 
-            m_Connection = new SQLiteConnection("Data Source=" + path + "; UseUTF16Encoding=False");
+            m_Connection = new SQLiteConnection("Data Source=" + filename + "; UseUTF16Encoding=False");
             m_Connection.Open();
 
             // nodeattr and edgeattr store one key/value row per attribute; the information rows
@@ -353,8 +351,8 @@ namespace NorviRo.DotNet
                         // A property folds in every descendant method. Example: own fanin 1 plus
                         // methods with 2 and 3 incoming references gives 6. complexity starts at
                         // 0, so it is written as 0 when no metrics exist.
-                        Int32 fanin = (p).IncomingReferences.Count;
-                        Int32 fanout = (p).References.Count;
+                        Int32 fanin = p.IncomingReferences.Count;
+                        Int32 fanout = p.References.Count;
                         Int32 complexity = 0;
 
                         foreach (Node c in n.GetAllChildren().Where(x => x is Method))
