@@ -102,17 +102,17 @@ namespace NorviRo.DotNet
           System.Console.WriteLine("***ERROR: Errors in {0} assemblies:", m_Exceptions.Keys.Count);
           foreach (var errorsForAssembly in m_Exceptions.Keys)
           {
-            HashSet<string> ordered = new HashSet<string>();
+            HashSet<string> messages = new HashSet<string>();
             foreach (Exception e in m_Exceptions[errorsForAssembly])
             {
-              string exceptiontype =  e.GetType().ToString() + ": " + e.Message;
-              if (e.InnerException != null) exceptiontype += e.InnerException.Message;
-              ordered.Add(exceptiontype);
+              string message =  e.GetType().ToString() + ": " + e.Message;
+              if (e.InnerException != null) message += e.InnerException.Message;
+              messages.Add(message);
             }
             System.Console.WriteLine ("***ERROR: Errors for {0}:", errorsForAssembly);
-            foreach (string e in ordered)
+            foreach (string message in messages)
             {
-              System.Console.WriteLine("***ERROR:  - " + e);
+              System.Console.WriteLine("***ERROR:  - " + message);
             }
 
           }
